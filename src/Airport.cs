@@ -1,6 +1,67 @@
 using UnityEngine;
 
 /// <summary>
+/// One airport of the table: its names, counts and item ids, and the sprites that Airport.Initialize
+/// loads by the stored names.
+/// </summary>
+public class sAirport {
+	public int m_Id;
+	public string m_Name;
+	public string m_MusicTrack;
+	// False for the first Honolulu entry, North Pole and the R&D Lab.
+	public bool m_bFlag;
+	public int[] m_anIds;
+	public int[][] m_aIds;
+	public string m_AirPortName;
+	public string m_Bg1Name;
+	public string m_Bg1TopName;
+	public string m_GangwayName;
+	public string m_WallName;
+	public string m_WallRightName;
+	public string m_WallBottomName;
+	public string m_DayBackdropName;
+	public string m_BackdropBottomName;
+	public string m_MenuAgentsName;
+	public string m_NightBackdropName;
+	public string m_NightBackdropBottomName;
+	public Sprite m_hAirPort;
+	public Sprite m_hBg1;
+	public Sprite m_hBg1Top;
+	public Sprite m_hGangway;
+	public Sprite m_hWall;
+	public Sprite m_hWallRight;
+	public Sprite m_hWallBottom;
+	public Sprite m_hDayBackdrop;
+	public Sprite m_hBackdropBottom;
+	public Sprite m_hMenuAgents;
+	public Sprite m_hNightBackdrop;
+	public Sprite m_hNightBackdropBottom;
+
+	public sAirport(int Id,string Name,string MusicTrack,bool bFlag,int[] anIds,int[][] aIds,
+				string AirPortName,string Bg1Name,string Bg1TopName,string GangwayName,string WallName,string WallRightName,string WallBottomName,
+				string DayBackdropName,string BackdropBottomName,string MenuAgentsName,string NightBackdropName,string NightBackdropBottomName) {
+		m_Id=Id;
+		m_Name=Name;
+		m_MusicTrack=MusicTrack;
+		m_bFlag=bFlag;
+		m_anIds=anIds;
+		m_aIds=aIds;
+		m_AirPortName=AirPortName;
+		m_Bg1Name=Bg1Name;
+		m_Bg1TopName=Bg1TopName;
+		m_GangwayName=GangwayName;
+		m_WallName=WallName;
+		m_WallRightName=WallRightName;
+		m_WallBottomName=WallBottomName;
+		m_DayBackdropName=DayBackdropName;
+		m_BackdropBottomName=BackdropBottomName;
+		m_MenuAgentsName=MenuAgentsName;
+		m_NightBackdropName=NightBackdropName;
+		m_NightBackdropBottomName=NightBackdropBottomName;
+	}
+}
+
+/// <summary>
 /// Table of every airport, read by array position. In each entry shown, the first constructor
 /// argument equals that entry's index in this array. The sprite handles stay unset until Initialize
 /// runs.

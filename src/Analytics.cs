@@ -24,6 +24,27 @@ public class AnalyticsPostData {
 }
 
 /// <summary>
+/// One bag that addBag packed for the day statistics.
+/// </summary>
+public class AnalyticsBagData {
+	public short m_Type;
+	public ushort m_TimeInScanner;
+	public ushort m_bfActiveUpgrades;
+	public AnalyticsItemData[] m_aItems;
+}
+
+/// <summary>
+/// One item of a packed bag: its id and flags, its position and its rotation in degrees.
+/// </summary>
+public class AnalyticsItemData {
+	public uint m_ItemData;
+	public short m_X;
+	public short m_Y;
+	public short m_Z;
+	public short m_Rot;
+}
+
+/// <summary>
 /// Wall-clock time of one menu button press. Only hour, minute and second are kept, so presses on
 /// different dates cannot be told apart.
 /// </summary>

@@ -1,5 +1,11 @@
 using UnityEngine;
 
+public enum eBaggageMaterial {
+}
+
+public enum ePassengerType {
+}
+
 /// <summary>
 /// One layer of a bag type: its material and the name of its box sprite. The constructor does not
 /// set m_hBox.
