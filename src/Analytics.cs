@@ -10,8 +10,8 @@ using System.Collections;
 using SimpleJSON;
 
 /// <summary>
-/// One queued JSON payload. m_bSent is set once the payload has been put in a request, so it can be
-/// removed after the server answers OK.
+/// One queued JSON payload. m_bSent is set while a request carries the payload, so that no other
+/// send carries it too.
 /// </summary>
 public class AnalyticsPostData {
 	public bool m_bSent;
@@ -110,9 +110,9 @@ public class Analytics : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Sends every queued payload in one form as repeated "data[]" fields. Entries are flagged as
-	/// sent before the request goes out. On failure they stay queued and go out again with the next
-	/// send.
+	/// Sends every queued payload that no other request is carrying in one form as repeated "data[]"
+	/// fields. Entries are flagged as sent before the request goes out and unflagged when it ends. On
+	/// failure they stay queued and go out again with the next send.
 	/// </summary>
 	private IEnumerator send() {
 		WWWForm form = new WWWForm();
@@ -121,12 +121,17 @@ public class Analytics : MonoBehaviour {
 		form.AddField("idToken",m_IdToken);
 		form.AddField("lostData",Settings.s_Instance.GetLostData());
 		form.AddField("wifi",Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork ? 1 : 0);
+		List<AnalyticsPostData> lSent = new List<AnalyticsPostData>();
 		for( int i=0;i<m_lPostData.Count;i++ ) {
+			if( m_lPostData[i].m_bSent )
+				continue;
 			form.AddField("data[]",m_lPostData[i].m_Data);
 			m_lPostData[i].m_bSent = true;
+			lSent.Add(m_lPostData[i]);
 		} 
-		WWW post = new WWW("https://www.stats-collector.example/analytics/dataCollector/",form);
+		using WWW post = new WWW("https://www.stats-collector.example/analytics/dataCollector/",form);
 		yield return post;
+		lSent.ForEach(data => data.m_bSent = false);
 		if (post.error == null) {
 			JSONNode json = JSON.Parse(post.text);
 			// Only a status of "OK", in any letter case, counts as delivered. Any other answer
@@ -152,11 +157,9 @@ public class Analytics : MonoBehaviour {
 				}
 				Settings.s_Instance.ClearLostData();
 
-				// Only the leading run of sent entries is removed. Payloads added while this
-				// request was in flight have m_bSent false, so they stay for the next send.
-				while( m_lPostData.Count > 0 && m_lPostData[0].m_bSent ) {
-					m_lPostData.RemoveAt(0);
-				}
+				// Only the entries this request carried are removed. Payloads added while it was
+				// in flight, or carried by another request, stay for the next send.
+				m_lPostData.RemoveAll(lSent.Contains);
 			} else {
 				Settings.s_Instance.DataOnQueue();
 			}

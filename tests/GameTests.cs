@@ -152,6 +152,16 @@ public class GameTests : IDisposable {
 		Assert.All(aPayloads,payload => Assert.Equal("2",payload[1]));
 		Assert.Contains("\"newInstall\":1",aPayloads[0][2]);
 		Assert.Equal(0,Settings.s_Instance.GetLostData());
+
+		// The payload of a send that fails while an earlier one is in flight stays queued for the next.
+		Analytics.getInstance().reportDayStatistics(0,"passed",1,100);
+		UseServer(c_NoServerPort);
+		Analytics.getInstance().reportFlashChallenge();
+		Engine.RunUntilIdle();
+		UseServer(18435);
+		Analytics.getInstance().reportFlashChallenge();
+		Engine.RunUntilIdle();
+		Assert.Equal(new[]{ "menuEvents", "day", "flashCards", "flashCards" },Payloads().Skip(3).Select(payload => JsonDocument.Parse(payload[2]).RootElement.EnumerateObject().ElementAt(1).Name));
 	}
 
 	[Fact]

@@ -96,7 +96,7 @@ namespace UnityEngine {
 	/// Posts the form over HTTP. When the environment variable WWW_SERVER_URL is set, its scheme, host
 	/// and port replace the requested URL's and the path is kept.
 	/// </summary>
-	public class WWW {
+	public class WWW : IDisposable {
 		private static HttpClient s_hClient = new HttpClient();
 		private Task<string> m_hRequest;
 
@@ -110,7 +110,7 @@ namespace UnityEngine {
 		}
 
 		private static async Task<string> Post(string url,WWWForm form) {
-			HttpResponseMessage response = await s_hClient.PostAsync(url,new FormUrlEncodedContent(form.m_lFields));
+			using HttpResponseMessage response = await s_hClient.PostAsync(url,new FormUrlEncodedContent(form.m_lFields));
 			response.EnsureSuccessStatusCode();
 			return await response.Content.ReadAsStringAsync();
 		}
@@ -118,6 +118,12 @@ namespace UnityEngine {
 		public bool isDone { get { return m_hRequest.IsCompleted; } }
 		public string error { get { return m_hRequest.IsFaulted ? m_hRequest.Exception.GetBaseException().Message : null; } }
 		public string text { get { return m_hRequest.IsCompletedSuccessfully ? m_hRequest.Result : ""; } }
+
+		/// <summary>
+		/// The response is released once it is read, so nothing else is held.
+		/// </summary>
+		public void Dispose() {
+		}
 	}
 
 	/// <summary>
