@@ -190,11 +190,9 @@ public class Analytics : MonoBehaviour {
 		}
 		os = os.Substring(0,i);
 		DateTime dt = DateTime.Now;
-		string os_name;
-		os_name = "Android";
 		// Local time is written as two-digit fields, e.g. 09:05:03.
 		string str = "{\"device\":\""+SystemInfo.deviceModel
-			+"\",\"systemName\":\""+os_name
+			+"\",\"systemName\":\"Android"
 			+"\",\"systemVersion\":\""+os
 			+"\",\"appRev\":"+GameMaster.s_AppBuildNumber
 			+",\"localizedTime\":\""+dt.Hour.ToString("D2")+":"+dt.Minute.ToString("D2")+":"+dt.Second.ToString("D2")
